@@ -208,13 +208,6 @@ namespace GARRETRA.UV.Transport
 				   (_lastPos != CursorPosition) ||
 				   (_lastPageSize != PageSize))
 				{
-					// These are recorded before filling because the parser reads Data to add each
-					// row. With them already matching, and with MakeDataTable having set _Data,
-					// those inner reads return the table being built instead of starting another
-					// load.
-					_lastPos = CursorPosition;
-					_lastPageSize = PageSize;
-					_lfs = File.OpenRead(_tf.Filename);
 					if(IsPaged)
 					{
 						FillGARRETRADatasetData(CursorPosition, PageSize);
@@ -234,6 +227,13 @@ namespace GARRETRA.UV.Transport
 
 		private void FillGARRETRADatasetData(long start, int count)
 		{
+			// These are recorded before filling because the parser reads Data to add each
+			// row. With them already matching, and with MakeDataTable having set _Data,
+			// those inner reads return the table being built instead of starting another
+			// load.
+			_lastPos = CursorPosition;
+			_lastPageSize = PageSize;
+			_lfs = File.OpenRead(_tf.Filename);
 			MakeDataTable();
 			TransportParser.ParseObsRecords(this, _lfs, start, count);
 			// A window that covers every observation needs no paging, so paging is switched off.

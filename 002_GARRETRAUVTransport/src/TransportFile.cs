@@ -28,7 +28,7 @@ namespace GARRETRA.UV.Transport
 
 		public int Count
 		{
-			get { return _SDSlist.Count; }
+			get { return Datasets.Count; }
 		}
 
 		public string Filename

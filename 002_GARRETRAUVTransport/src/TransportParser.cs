@@ -37,8 +37,8 @@ namespace GARRETRA.UV.Transport
 				rawbuff[i] = Convert.ToChar(buff[i]);
 			string s = new string(rawbuff, 0, rawbuff.Length);
 
-			if(s.Substring(0, 8).CompareTo("GARRETRA     ") != 0 ||
-					s.Substring(8, 8).CompareTo("GARRETRA     ") != 0 ||
+			if(s.Substring(0, 8).CompareTo("GARRETRA") != 0 ||
+					s.Substring(8, 8).CompareTo("GARRETRA") != 0 ||
 					s.Substring(16, 8).CompareTo("SASLIB  ") != 0)
 				throw new IOException("Invalid GARRETRA transport file, problem on second record");
 			tfile.GARRETRAVersion = s.Substring(24, 8);
@@ -81,7 +81,7 @@ namespace GARRETRA.UV.Transport
 			if(buffstring.Substring(0, 48).CompareTo("HEADER RECORD*******DSCRPTR HEADER RECORD!!!!!!!") != 0)
 				throw new IOException("Invalid GARRETRA transport file, no DSCRPTR Record");
 			buffstring = ReadBuff(fs, buff, rawbuff);
-			if(buffstring.Substring(0, 8).CompareTo("GARRETRA     ") != 0)
+			if(buffstring.Substring(0, 8).CompareTo("GARRETRA") != 0)
 				throw new IOException("Invalid GARRETRA transport file, invalid DESCRPTR record");
 			// Descriptor layout: name at 8, "SASDATA " at 16, version at 24, OS at 32 and creation
 			// date at 64. The next record holds the modification date at 0 and the label at 32.
