@@ -46,7 +46,7 @@ namespace GARRETRA.UniViewer.Tests
 				Assert.True(form.IsMdiContainer);
 				ToolStripMenuItem file = (ToolStripMenuItem) form.MainMenuStrip.Items[0];
 				Assert.Equal("&File", file.Text);
-				Assert.Equal(new[] {"&Open...", "E&xit"}, file.DropDownItems.OfType<ToolStripMenuItem>().Select(i => i.Text));
+				Assert.Equal(new[] {"&Open...", "Open &Workspace...", "&Save Workspace...", "E&xit"}, file.DropDownItems.OfType<ToolStripMenuItem>().Select(i => i.Text));
 				Assert.Contains(Items(form), i => i.Text == "Ready");
 				Assert.IsType<WelcomeForm>(form.MdiChildren.Single());
 			}
