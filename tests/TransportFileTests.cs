@@ -6,6 +6,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using GARRETRA.UV.Transport;
 using GARRETRA.UV.Utility;
 using Xunit;
@@ -70,6 +71,8 @@ namespace GARRETRA.UniViewer.Tests
 			Assert.Equal(new[] {"c", "d"}, Column(shortObs.Data, "C"));
 			shortObs.CursorPosition = 4;
 			Assert.Equal(new[] {"e"}, Column(shortObs.Data, "C"));
+			// Each page read has closed its stream, so nothing holds the file.
+			File.Open(tf.Filename, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
 		}
 
 		[Fact]
@@ -94,6 +97,12 @@ namespace GARRETRA.UniViewer.Tests
 			File.WriteAllText(path, "just some text\n");
 			IOException e = Assert.Throws<IOException>(() => new TransportFile(path).Datasets);
 			Assert.StartsWith("Invalid GARRETRA transport file, ", e.Message);
+
+			// A file that ends inside the space padding after the variable descriptions.
+			File.WriteAllBytes(path, File.ReadAllBytes(DataFile("n136.xpt")).Take(780).ToArray());
+			Task<int> load = Task.Run(() => new TransportFile(path).Count);
+			Assert.True(((IAsyncResult) load).AsyncWaitHandle.WaitOne(10000), "the reader did not stop at the end of the file");
+			Assert.IsType<IOException>(load.Exception.InnerException);
 		}
 	}
 }

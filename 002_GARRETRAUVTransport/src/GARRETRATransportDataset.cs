@@ -234,8 +234,15 @@ namespace GARRETRA.UV.Transport
 			_lastPos = CursorPosition;
 			_lastPageSize = PageSize;
 			_lfs = File.OpenRead(_tf.Filename);
-			MakeDataTable();
-			TransportParser.ParseObsRecords(this, _lfs, start, count);
+			try
+			{
+				MakeDataTable();
+				TransportParser.ParseObsRecords(this, _lfs, start, count);
+			}
+			finally
+			{
+				_lfs.Close();
+			}
 			// A window that covers every observation needs no paging, so paging is switched off.
 			if(count >= ObsCount)
 				IsPaged = false;

@@ -122,7 +122,9 @@ namespace GARRETRA.UV.Transport
 			do
 			{
 				// The namestrs are followed by space padding, skipped one byte at a time. The
-				// first byte that is not a space has to be the 'H' of the OBS header.
+				// first byte that is not a space has to be the 'H' of the OBS header; at the end
+				// of the file the byte stays 0.
+				tstBuff[0] = 0;
 				fs.Read(tstBuff, 0, 1);
 			}while(tstBuff[0] == 32);
 
