@@ -162,7 +162,7 @@ namespace GARRETRA.UniViewer
             if(_pCount>Packages.Length)
             {
                 Array.Resize(ref Packages,(Packages.Length) + _pInc);
-                Packages[_pCount] = package;
+                Packages[Packages.Length - _pInc] = package;
             }
             else
             {
@@ -237,7 +237,8 @@ namespace GARRETRA.UniViewer
         public static Workspace Deserialize(FileStream fs)
         {
             // Any read or XML error, including a root element that is not a Workspace, lands in
-            // the catch below.
+            // the catch below, which puts back the settings that were current before the load.
+            AppState kept = AppState.Current;
             try
             {
                 // make a serializer;
@@ -273,7 +274,9 @@ namespace GARRETRA.UniViewer
                 // get the error string
                 string errstr = resources.GetString("ERRCANTLOADWORKSPACE");
                 // The throwaway Workspace used to find the assembly also resets AppState.Current
-                // through its constructor, and callers get null and must check for it.
+                // through its constructor, so the kept settings are put back; callers get null and
+                // must check for it.
+                AppState.Current = kept;
                 MessageBox.Show(errstr, appName);
                 return null;
             }

@@ -91,6 +91,12 @@ namespace GARRETRA.UV.Transport
 					_SDSlist.Add(tds);
 				}while(eof == false);
 			}
+			catch
+			{
+				// A failed parse leaves no list, so the next access to Datasets fails again.
+				_SDSlist = null;
+				throw;
+			}
 			finally
 			{
 				if(fs != null)
