@@ -259,7 +259,7 @@ namespace GARRETRA.UV.Transport
 				GARRETRANamestr ns;
 				GARRETRAColumn dc;
 
-				ns = (GARRETRANamestr) _namestrs[i];
+				ns = _namestrs[i];
 				dc = new GARRETRAColumn(ns);
 				_Data.Columns.Add(dc);
 			}

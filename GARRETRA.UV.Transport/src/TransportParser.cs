@@ -53,13 +53,10 @@ namespace GARRETRA.UV.Transport
 
 		internal static bool FillGARRETRADatasetContents(GARRETRATransportDataset xptds, FileStream fs)
 		{
-			
-			byte[] nstrbuff;
 			byte[] buff;
 			char[] rawbuff;
 			bool eof = false;
 
-			nstrbuff = new byte[140];
 			buff = new byte[_XPTRecLen];
 			rawbuff = new char[_XPTRecLen];
 			string buffstring = ReadBuff(fs, buff, rawbuff);
@@ -85,35 +82,29 @@ namespace GARRETRA.UV.Transport
 				throw new IOException("Invalid GARRETRA transport file, invalid DESCRPTR record");
 			// Descriptor layout: name at 8, "SASDATA " at 16, version at 24, OS at 32 and creation
 			// date at 64. The next record holds the modification date at 0 and the label at 32.
-			xptds.Name = (new string(rawbuff, 8, 8));
-			xptds.Name = xptds.Name.TrimEnd();
+			xptds.Name = new string(rawbuff, 8, 8).TrimEnd();
 
 			if(buffstring.Substring(16, 8).CompareTo("SASDATA ") != 0)
 				throw new IOException("Invalid GARRETRA transport file, invalid DESCRPTR record");
 			xptds.GARRETRAVersion  = new string(rawbuff, 24, 8);
 			xptds.SASOS  = new string(rawbuff, 32, 8);
-			string xlscdate = new string(rawbuff, 64, 16);
-			xptds.FileCreated = GARRETRAConverter.ParseGARRETRADate(xlscdate);
+			xptds.FileCreated = GARRETRAConverter.ParseGARRETRADate(new string(rawbuff, 64, 16));
 			buffstring = ReadBuff(fs, buff, rawbuff);
-			string xlscmod = new string(rawbuff, 0, 16);
-			xptds.FileModified = GARRETRAConverter.ParseGARRETRADate(xlscmod);
-			xptds.Label = new string(rawbuff, 32, 48);
-			xptds.Label = xptds.Label.Trim();
+			xptds.FileModified = GARRETRAConverter.ParseGARRETRADate(new string(rawbuff, 0, 16));
+			xptds.Label = new string(rawbuff, 32, 48).Trim();
 		
 			//  read namestr
 			buffstring =  ReadBuff(fs, buff, rawbuff);
 			if(buffstring.Substring(0, 48).CompareTo("HEADER RECORD*******NAMESTR HEADER RECORD!!!!!!!") != 0)
 				throw new IOException("Invalid GARRETRA transport file, invalid NAMESTR record");
-			string varcount = new string(rawbuff, 54, 4);
-
-			xptds.VarCount = Convert.ToInt32(varcount);
+			xptds.VarCount = Convert.ToInt32(new string(rawbuff, 54, 4));
 			if(xptds.VarCount == 0)
 				throw new IOException("Invalid GARRETRA transport file, varcount = 0");
 			xptds.Namestrs = new List<GARRETRANamestr>();
 			for(int i=0; i < xptds.VarCount; i++)
 			{
 				GARRETRANamestr ns = new GARRETRANamestr();
-				ParseNamestr(ns, nstrbuff, fs, nstrsize);
+				ParseNamestr(ns, fs, nstrsize);
 				xptds.Namestrs.Add(ns);	
 			}
 
@@ -219,7 +210,7 @@ namespace GARRETRA.UV.Transport
 				// Example: length 16 and loc 160, with data in slots 0, 16 and 32 of the final
 				// record. The offset goes 64, 48, 32, and (160-80+32+16)/16 gives 8: five
 				// observations in the first record plus three.
-				xptds.ObsCount = (loc-_XPTRecLen+offset+xptds.DataBuffSize) / xptds.DataBuffSize;;
+				xptds.ObsCount = (loc-_XPTRecLen+offset+xptds.DataBuffSize) / xptds.DataBuffSize;
 			}
 			return eof;
 		}
@@ -234,7 +225,7 @@ namespace GARRETRA.UV.Transport
 					return false;
 			return true;
 		}
-		private static void ParseNamestr(GARRETRANamestr namestr, byte[] buffer, FileStream fs, int nstrsize)
+		private static void ParseNamestr(GARRETRANamestr namestr, FileStream fs, int nstrsize)
 		{
 			char []result = new char[40];
 			byte[] nsbuff = new byte[140];
@@ -246,9 +237,9 @@ namespace GARRETRA.UV.Transport
 			// Fixed offsets: type at 0, length at 4, varnum at 6, name at 8, label at 16, format
 			// at 56 with width at 64, decimals at 66 and alignment at 68, informat at 72 with
 			// length at 80 and decimals at 82, and the position within the observation at 84.
-			namestr.Type = (int) GARRETRAConverter.ParseShort(nsbuff, 0);
-			namestr.Length = (int) GARRETRAConverter.ParseShort(nsbuff, 4);
-			namestr.Varnum = (int) GARRETRAConverter.ParseShort(nsbuff, 6);
+			namestr.Type = GARRETRAConverter.ParseShort(nsbuff, 0);
+			namestr.Length = GARRETRAConverter.ParseShort(nsbuff, 4);
+			namestr.Varnum = GARRETRAConverter.ParseShort(nsbuff, 6);
 			
 			for(int i=0; i < 8; i++)
 				result[i] = Convert.ToChar(nsbuff[i+8]);
@@ -261,15 +252,15 @@ namespace GARRETRA.UV.Transport
 			for(int i=0; i < 8; i++)
 				result[i] = Convert.ToChar(nsbuff[i+56]);
 			namestr.Format = new string(result, 0, 8).Trim();
-			namestr.FormatWidth = (int) GARRETRAConverter.ParseShort(nsbuff, 64);
-			namestr.FormatDecimals = (int) GARRETRAConverter.ParseShort(nsbuff, 66);
+			namestr.FormatWidth = GARRETRAConverter.ParseShort(nsbuff, 64);
+			namestr.FormatDecimals = GARRETRAConverter.ParseShort(nsbuff, 66);
 			namestr.Alignment = (GARRETRANamestr.Alignments) GARRETRAConverter.ParseShort(nsbuff, 68);
 
 			for(int i=0; i < 8; i++)
 				result[i] = Convert.ToChar(nsbuff[i+72]);
 			namestr.Informat = new string(result, 0, 8).Trim();
-			namestr.InformatLength = (int) GARRETRAConverter.ParseShort(nsbuff, 80);
-			namestr.InformatDecimals = (int) GARRETRAConverter.ParseShort(nsbuff, 82);
+			namestr.InformatLength = GARRETRAConverter.ParseShort(nsbuff, 80);
+			namestr.InformatDecimals = GARRETRAConverter.ParseShort(nsbuff, 82);
 
 			namestr.Position = GARRETRAConverter.ParseInt(nsbuff, 84);
 		}
@@ -338,7 +329,7 @@ namespace GARRETRA.UV.Transport
 				dr = xptds.Data.NewRow();
 				for(int i=0; i < xptds.Namestrs.Count; i++)
 				{
-					GARRETRANamestr ns = (GARRETRANamestr) xptds.Namestrs[i];
+					GARRETRANamestr ns = xptds.Namestrs[i];
 
 					if(ns.IsCharacter())
 					{
@@ -361,7 +352,6 @@ namespace GARRETRA.UV.Transport
 				}
 				xptds.Data.Rows.Add(dr);
 			}
-			return;
 		}
 	}
 } // end namespace GARRETRA.UV.Transport
