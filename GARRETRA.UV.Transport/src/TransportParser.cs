@@ -117,13 +117,13 @@ namespace GARRETRA.UV.Transport
 				// of the file the byte stays 0.
 				tstBuff[0] = 0;
 				fs.Read(tstBuff, 0, 1);
-			}while(tstBuff[0] == 32);
+			}while(tstBuff[0] == _ASCIISpace);
 
 			if(tstBuff[0] != 'H')
 				throw new IOException("Invalid GARRETRA transport file, ran off end of namestrs");
 			// Only the other 79 bytes are read. buff[0] still holds the 'H' of the NAMESTR header
 			// read earlier, so the rebuilt string starts with the letter just consumed.
-			fs.Read(buff, 1, 80-1);
+			fs.Read(buff, 1, buff.Length - 1);
 
 			// check for OBS header...
 			rawbuff[0] = Convert.ToChar(buff[0]);
@@ -139,8 +139,8 @@ namespace GARRETRA.UV.Transport
 			// Scans 80-byte records until the next member header or a short read at end of file.
 			while(buffstring.Substring(0, 48).CompareTo("HEADER RECORD*******MEMBER  HEADER RECORD!!!!!!!") != 0)
 			{
-				long read = fs.Read(buff, 0, 80);
-				if(read < 80)
+				long read = fs.Read(buff, 0, buff.Length);
+				if(read < _XPTRecLen)
 				{
 					eof = true;
 					break;
@@ -155,8 +155,8 @@ namespace GARRETRA.UV.Transport
 				// Backs up over the member header and the record before it, then rereads that
 				// record. buff now holds the last data record, and the stream sits at the start of
 				// the next member header for the next call.
-				fs.Seek(-160, SeekOrigin.Current);
-				fs.Read(buff, 0, 80);
+				fs.Seek(-2 * _XPTRecLen, SeekOrigin.Current);
+				fs.Read(buff, 0, buff.Length);
 			}
 			
 			// figure out number of records
