@@ -46,8 +46,8 @@ namespace GARRETRA.UV.Transport
 			tfile.FileCreated = GARRETRAConverter.ParseGARRETRADate(s.Substring(64, 16));
 
 			fs.Read(buff, 0, buff.Length);
-			for(int i2=0; i2 < buff.Length; i2++)
-				rawbuff[i2] = Convert.ToChar(buff[i2]);
+			for(int i=0; i < buff.Length; i++)
+				rawbuff[i] = Convert.ToChar(buff[i]);
 			tfile.FileModified = GARRETRAConverter.ParseGARRETRADate(new string(rawbuff, 0, 16));
 		}
 
@@ -126,8 +126,7 @@ namespace GARRETRA.UV.Transport
 			fs.Read(buff, 1, buff.Length - 1);
 
 			// check for OBS header...
-			rawbuff[0] = Convert.ToChar(buff[0]);
-			for(int i=1; i < buff.Length; i++)
+			for(int i=0; i < buff.Length; i++)
 				rawbuff[i] = Convert.ToChar(buff[i]);
 			buffstring = new string(rawbuff, 0, rawbuff.Length);
 
@@ -145,8 +144,7 @@ namespace GARRETRA.UV.Transport
 					eof = true;
 					break;
 				}
-				rawbuff[0] = Convert.ToChar(buff[0]);
-				for(int i=1; i < buff.Length; i++)
+				for(int i=0; i < buff.Length; i++)
 					rawbuff[i] = Convert.ToChar(buff[i]);
 				buffstring = new string(rawbuff, 0, rawbuff.Length);
 			}
@@ -289,15 +287,15 @@ namespace GARRETRA.UV.Transport
 
 			GARRETRANamestr lastns = xptds.Namestrs[xptds.Namestrs.Count-1];
 			long reclen = (long)lastns.Length + lastns.Position;
-			byte[] rawreader = new byte[_XPTRecLen];
-			char[] rawreader2 = new char[_XPTRecLen];
+			byte[] buff = new byte[_XPTRecLen];
+			char[] rawbuff = new char[_XPTRecLen];
 			DataRow dr = null;
 
 			// Steps back over the OBS header and rereads it as a check, which leaves the stream at
 			// the first observation again.
 			fs.Seek(-_XPTRecLen, SeekOrigin.Current);
-			string rawbuffstring = ReadBuff(fs, rawreader, rawreader2);
-			if(rawbuffstring.Substring(0, 48).CompareTo("HEADER RECORD*******OBS     HEADER RECORD!!!!!!!") != 0)
+			string buffstring = ReadBuff(fs, buff, rawbuff);
+			if(buffstring.Substring(0, 48).CompareTo("HEADER RECORD*******OBS     HEADER RECORD!!!!!!!") != 0)
 				throw new IOException("Invalid GARRETRA transport file, invalid OBS header");
 
 			// An empty request, or a start past the last observation, returns no rows, but only
@@ -333,11 +331,11 @@ namespace GARRETRA.UV.Transport
 
 					if(ns.IsCharacter())
 					{
-						char[] char2 = new char[ns.Length];
+						char[] chars = new char[ns.Length];
 						for(int j = 0; j < ns.Length; j++)
-							char2[j] = Convert.ToChar(reader[j+ns.Position]);
+							chars[j] = Convert.ToChar(reader[j+ns.Position]);
 
-						GARRETRACharacter sC = new GARRETRACharacter(char2, 0, ns.Length);
+						GARRETRACharacter sC = new GARRETRACharacter(chars, 0, ns.Length);
 						dr[ns.Name] = sC;
 					}
 					else
